@@ -1,0 +1,40 @@
+using Android.Widget;
+using Micro.Galvevia.Droid.Renderers.ListView;
+using Micro.Galvevia.Renderers.ListView;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(ListViewEx), typeof(ListViewExRenderer))]
+namespace Micro.Galvevia.Droid.Renderers.ListView
+{
+    public class ListViewExRenderer : ListViewRenderer
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.ListView> e)
+        {
+            try
+            {
+                base.OnElementChanged(e);
+
+                var x = e.NewElement as ListViewEx;
+                // Plain ListView elements keep the default scrollbars and get no long-press
+                // handler.
+                if (x == null) return;
+
+                Control.VerticalScrollBarEnabled = ((ListViewEx)e.NewElement).VerticalScrollBarEnabled;
+                Control.HorizontalScrollBarEnabled = ((ListViewEx)e.NewElement).HorizontalScrollBarEnabled;
+                // A long press checks the row, then passes the value of the row item's "Instance"
+                // property to OnLongClicked.
+                Control.ItemLongClick += (s, args) =>
+                {
+                    Control.SetItemChecked(args.Position, true);
+                    var item = Control.GetItemAtPosition(args.Position);
+                    x.OnLongClicked(item.GetType().GetProperty("Instance").GetValue(item));
+                };
+            }
+            catch (System.Exception ex)
+            {
+                System.Console.WriteLine(ex);
+            }
+        }
+    }
+}
