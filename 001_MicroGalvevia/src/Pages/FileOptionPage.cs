@@ -2,8 +2,6 @@ using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Micro.Galvevia.Services;
-using Micro.Galvevia.LocalizeResource;
 using Rg.Plugins.Popup.Services;
 using PCLStorage;
 using Xamarin.Forms.Xaml;

@@ -270,7 +270,7 @@ namespace Micro.Galvevia.Pages
                 return;
 
             var ext = Path.GetExtension(data.FilePath);
-            if (!ext.IsPdf())
+            if (!FileExtensions.IsPdf(ext))
             {
                 "You must select a PDF(.pdf) file".ToToast(ToastNotificationType.Info);
                 return;

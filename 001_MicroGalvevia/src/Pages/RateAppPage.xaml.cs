@@ -5,7 +5,7 @@ using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Micro.Galvevia.Constants;
+using static Micro.Galvevia.Constants;
 using Micro.Galvevia.Helpers;
 
 namespace Micro.Galvevia.Pages
