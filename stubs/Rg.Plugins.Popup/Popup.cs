@@ -58,6 +58,7 @@ namespace Rg.Plugins.Popup.Services
                 Stack.Add(page);
             }
             Console.WriteLine($"popup: {page.GetType().Name}");
+            page.IsPlatformEnabled = true;
             page.SendAppearing();
             return Task.CompletedTask;
         }

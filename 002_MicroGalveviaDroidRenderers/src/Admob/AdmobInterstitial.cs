@@ -3,6 +3,8 @@ using Android.Widget;
 using Micro.Galvevia.Renderers.Admob;
 using Application = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Micro.Galvevia.Droid.Renderers.Admob.AdmobInterstitial))]
+
 namespace Micro.Galvevia.Droid.Renderers.Admob
 {
     public class AdmobInterstitial : IAdmobInterstitial

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Threading;
+using Micro.Galvevia.Droid;
+using Micro.Galvevia.Helpers;
+using Micro.Galvevia.IAP;
+using Micro.Galvevia.Models;
+using Micro.Galvevia.Pages;
+using Micro.Galvevia.ViewModels;
+using Newtonsoft.Json;
+using Plugin.InAppBilling;
+using Plugin.InAppBilling.Abstractions;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Micro.Galvevia.Tests
+{
+    /// <summary>
+    /// Each test runs the app as a new install in a data folder of its own, with the unpaid store,
+    /// and sees what the device prints.
+    /// </summary>
+    public abstract class AppTest
+    {
+        private readonly StringWriter _output = new StringWriter();
+        private readonly TextWriter _syncOutput;
+
+        protected AppTest()
+        {
+            Environment.SetEnvironmentVariable("APP_DATA_DIR", Directory.CreateTempSubdirectory("galvevia").FullName);
+            Directory.CreateDirectory(FilesDir);
+            _syncOutput = TextWriter.Synchronized(_output);
+            Console.SetOut(_syncOutput);
+            Answer();
+            CrossInAppBilling.Current.Products.Clear();
+            CrossInAppBilling.Current.Purchases.Clear();
+            IAPHelper.RemoveAds = new InAppBillingProduct();
+            IAPHelper.UnlimitedConversion = new InAppBillingProduct();
+            while (PopupNavigation.PopupStack.Count > 0)
+            {
+                PopupNavigation.PopAsync();
+            }
+        }
+
+        protected static string FilesDir => Path.Combine(Environment.GetEnvironmentVariable("APP_DATA_DIR"), "files");
+
+        protected MainActivity Activity { get; private set; }
+
+        protected MainPage MainPage => (MainPage)((NavigationPage)Application.Current.MainPage).RootPage;
+
+        protected MainViewModel ViewModel => (MainViewModel)MainPage.BindingContext;
+
+        protected string Output
+        {
+            get
+            {
+                lock (_syncOutput)
+                {
+                    return _output.ToString();
+                }
+            }
+        }
+
+        /// <summary>What the user answers to the next prompts, one line each.</summary>
+        protected static void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Join("\n", lines)));
+
+        protected static void WaitUntil(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(30)));
+
+        protected static FileItem StoreFile(string name, FileStatus status, DateTime created = default)
+        {
+            var path = Path.Combine(FilesDir, name);
+            File.WriteAllText(path, name);
+            var item = new FileItem { Id = name, CreatedDate = created, FileName = name, FileExtension = ".pdf", OutputFileName = name, OutputFilePath = path, OutputFileExtension = ".pdf", OutputFileSize = $"{name.Length} B", FileStatus = status };
+            var items = JsonConvert.DeserializeObject<System.Collections.Generic.List<FileItem>>(Settings.FileList);
+            items.Add(item);
+            Settings.FileList = JsonConvert.SerializeObject(items);
+            return item;
+        }
+
+        /// <summary>Android starts the app; returns once the main page has loaded.</summary>
+        protected void Start()
+        {
+            Activity = new MainActivity();
+            Activity.PerformCreate(null);
+            WaitUntil(() => ViewModel.IsInitialized && !ViewModel.IsBusy && ((StackLayout)MainPage.Content).Children.Count == (Settings.HasAds ? 2 : 1));
+        }
+    }
+}
