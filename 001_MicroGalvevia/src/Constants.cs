@@ -13,19 +13,22 @@ namespace Micro.Galvevia
 
         public class ServiceUrl
         {
-            public const string ApiBaseUrl = "https://www.fileconvert.example";
+            /// <summary>
+            /// A setting: a run points it at its own converter.
+            /// </summary>
+            public static string ApiBaseUrl = "https://www.fileconvert.example";
             /// <summary>
             /// Placeholders are filled by string.Format in index order: platform, deviceId, model,
             /// version, appName, appVersion.
             /// </summary>
-            public const string UploadFileUrl = "https://www.fileconvert.example/Micro/UploadFile?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}";
+            public static string UploadFileUrl => ApiBaseUrl + "/Micro/UploadFile?platform={0}&deviceId={1}&model={2}&version={3}&appName={4}&appVersion={5}";
             /// <summary>
             /// fileName is the name the service knows the upload by, and outputType selects the
             /// target format.
             /// </summary>
-            public const string ConvertFileUrl = "https://www.fileconvert.example/Micro/ConvertFile?fileName={0}&outputType={1}";
-            public const string CompressFileUrl = "https://www.fileconvert.example/Micro/CompressPdf?fileName={0}";
-            public const string DownloadFileUrl = "https://www.fileconvert.example/Micro/DownloadFile?fileName={0}";
+            public static string ConvertFileUrl => ApiBaseUrl + "/Micro/ConvertFile?fileName={0}&outputType={1}";
+            public static string CompressFileUrl => ApiBaseUrl + "/Micro/CompressPdf?fileName={0}";
+            public static string DownloadFileUrl => ApiBaseUrl + "/Micro/DownloadFile?fileName={0}";
         }
 
         public class MessageKeys

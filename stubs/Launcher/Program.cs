@@ -1,13 +1,20 @@
-// Stand-in for Android starting the app: it creates MainActivity and runs its OnCreate, then prints
+// Stand-in for Android starting the app. Its argument, if given, is the converter service's base
+// URL (e.g. http://127.0.0.1:5080). It creates MainActivity and runs its OnCreate, then prints
 // the main page's rows (name and status) once it has loaded and whenever they change. Each line
 // typed afterwards is the user's touch: the text of a toolbar item or button taps it ("+" is the
 // floating button), "back" presses Back. The file picker and alerts take their answers from the
 // same input.
 using System;
 using System.Threading;
+using Micro.Galvevia;
 using Micro.Galvevia.Droid;
 using Micro.Galvevia.ViewModels;
 using Xamarin.Forms;
+
+if (args.Length > 0)
+{
+    Constants.ServiceUrl.ApiBaseUrl = args[0];
+}
 
 var activity = new MainActivity();
 activity.PerformCreate(null);

@@ -66,7 +66,16 @@ namespace Micro.Galvevia.Tests
         /// <summary>What the user answers to the next prompts, one line each.</summary>
         protected static void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Join("\n", lines)));
 
-        protected static void WaitUntil(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(30)));
+        internal static void WaitUntil(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(30)));
+
+        /// <summary>A one-page PDF outside the app's storage, to be picked.</summary>
+        protected static string WritePdf(string name)
+        {
+            var path = Path.Combine(FilesDir, "..", name);
+            File.WriteAllText(path, "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+                + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 200]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n");
+            return Path.GetFullPath(path);
+        }
 
         protected static FileItem StoreFile(string name, FileStatus status, DateTime created = default)
         {

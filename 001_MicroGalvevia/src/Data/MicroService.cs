@@ -27,13 +27,13 @@ namespace Micro.Galvevia.Data
         {
             // A null argument becomes an empty query value. Escaping keeps spaces or ampersands in
             // names from breaking the query string.
-            var uri = new Uri(string.Format("http://www.converter.example/Micro/ConvertFile?fileName={0}&outputType={1}", Uri.EscapeDataString(fileName ?? string.Empty), Uri.EscapeDataString(outputType ?? string.Empty)));
+            var uri = new Uri(string.Format(Constants.ServiceUrl.ConvertFileUrl, Uri.EscapeDataString(fileName ?? string.Empty), Uri.EscapeDataString(outputType ?? string.Empty)));
             return await this.GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> CompressFile(string fileName)
         {
-            var uri = new Uri(string.Format("http://www.converter.example/Micro/CompressPdf?fileName={0}", Uri.EscapeDataString(fileName ?? string.Empty)));
+            var uri = new Uri(string.Format(Constants.ServiceUrl.CompressFileUrl, Uri.EscapeDataString(fileName ?? string.Empty)));
             return await this.GetApiResult<string>(uri).ConfigureAwait(false);
         }
 

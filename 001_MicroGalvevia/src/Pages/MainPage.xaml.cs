@@ -493,14 +493,8 @@ namespace Micro.Galvevia.Pages
                     }
                 };
                 var device = DependencyService.Get<IDevice>();
-                var url = $"http://files.example/Micro/UploadFile" +
-                          $"?platform={CrossDeviceInfo.Current.Platform}" +
-                          $"&deviceId={CrossDeviceInfo.Current.Id}" +
-                          $"&model={CrossDeviceInfo.Current.Model}" +
-                          $"&version={CrossDeviceInfo.Current.Version}" +
-                          $"&appName={device.PackageName}" +
-                          $"&appVersion={device.Version}" +
-                          $"";
+                var url = string.Format(Constants.ServiceUrl.UploadFileUrl, new[] { CrossDeviceInfo.Current.Platform.ToString(), CrossDeviceInfo.Current.Id,
+                    CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Version, device.PackageName, device.Version.ToString() }.Select(Uri.EscapeDataString).ToArray());
                 await webClient.UploadFile(new[] {fileItem.FilePath}, url);
             }
             catch (Exception)
@@ -638,9 +632,7 @@ namespace Micro.Galvevia.Pages
                     }
                 };
 
-                var url = $"http://files.example/Micro/DownloadFile" +
-                          $"?fileName={convertedFileName}" +
-                          $"";
+                var url = string.Format(Constants.ServiceUrl.DownloadFileUrl, Uri.EscapeDataString(convertedFileName));
                 await webClient.DownloadFile(url);
 
             }
