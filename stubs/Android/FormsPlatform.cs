@@ -206,13 +206,19 @@ namespace Xamarin.Forms.Platform.Android
 
         public override void OnBackPressed() => _application.MainPage.SendBackButtonPressed();
 
-        /// <summary>The user's tap on the toolbar item, button or radio button with that text, on the top popup if one is open.</summary>
+        /// <summary>
+        /// The user's tap on the toolbar item, button, radio button or list row (by one of its labels)
+        /// with that text, on the top popup if one is open.
+        /// </summary>
         public void Tap(string text)
         {
             var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? ((NavigationPage)_application.MainPage).CurrentPage;
             var item = page.ToolbarItems.FirstOrDefault(i => i.Text == text);
             var button = page.Descendants().OfType<Button>().FirstOrDefault(b => b.Text == text);
             var radioButton = page.Descendants().OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
+            var row = page.Descendants().OfType<ListView>()
+                .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (list, cell, index)))
+                .FirstOrDefault(r => ((ViewCell)r.cell).View.Descendants().OfType<Label>().Any(label => label.Text == text));
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
@@ -224,6 +230,10 @@ namespace Xamarin.Forms.Platform.Android
             else if (radioButton != null)
             {
                 radioButton.IsChecked = true;
+            }
+            else if (row.list != null)
+            {
+                row.list.NotifyRowTapped(row.index, row.cell);
             }
             else
             {
