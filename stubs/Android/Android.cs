@@ -2,7 +2,7 @@
 // the app calls. What the device would show (toasts, started intents) is printed.
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Content.Res;
@@ -121,7 +121,7 @@ namespace Android.Content
             return this;
         }
 
-        public override string ToString() => $"{Action} {_type} {_data} {string.Join(" ", _extras)}".Replace("  ", " ").Trim();
+        public override string ToString() => string.Join(" ", new object[] { Action, _type, _data }.Concat(_extras).Where(part => part != null));
     }
 
     public class Context

@@ -207,8 +207,8 @@ namespace Xamarin.Forms.Platform.Android
         public override void OnBackPressed() => _application.MainPage.SendBackButtonPressed();
 
         /// <summary>
-        /// The user's tap on the toolbar item, button, radio button or list row (by one of its labels)
-        /// with that text, on the top popup if one is open.
+        /// The user's tap on the toolbar item, button, radio button or list or table row (by one of its
+        /// labels) with that text, on the top popup if one is open.
         /// </summary>
         public void Tap(string text)
         {
@@ -217,8 +217,9 @@ namespace Xamarin.Forms.Platform.Android
             var button = page.Descendants().OfType<Button>().FirstOrDefault(b => b.Text == text);
             var radioButton = page.Descendants().OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
             var row = page.Descendants().OfType<ListView>()
-                .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (list, cell, index)))
-                .FirstOrDefault(r => ((ViewCell)r.cell).View.Descendants().OfType<Label>().Any(label => label.Text == text));
+                .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (cell, tap: (Action)(() => list.NotifyRowTapped(index, cell)))))
+                .Concat(page.Descendants().OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section).Select(cell => (cell, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))))
+                .FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
@@ -231,9 +232,9 @@ namespace Xamarin.Forms.Platform.Android
             {
                 radioButton.IsChecked = true;
             }
-            else if (row.list != null)
+            else if (row.tap != null)
             {
-                row.list.NotifyRowTapped(row.index, row.cell);
+                row.tap();
             }
             else
             {

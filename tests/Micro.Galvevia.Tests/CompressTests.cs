@@ -4,8 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Micro.Galvevia.Helpers;
 using Micro.Galvevia.Interfaces;
+using Micro.Galvevia.Pages;
 using Micro.Galvevia.Renderers.ListView;
 using Micro.Galvevia.Renderers.Views;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -23,7 +25,7 @@ namespace Micro.Galvevia.Tests
             Answer(picked);
             Activity.Tap("Add");
 
-            WaitUntil(() => ViewModel.Items.Count == 1);
+            WaitUntil(() => PopupNavigation.PopupStack.LastOrDefault() is RateAppPage);
             var row = ViewModel.Items.Single();
             Assert.Equal(Path.Combine(FilesDir, "My Report.pdf"), row.FilePath);
             var compressed = File.ReadAllText(row.FilePath);
@@ -64,7 +66,8 @@ namespace Micro.Galvevia.Tests
             Assert.True(icon.IsEnabled);
             ((TapGestureRecognizer)icon.GestureRecognizers[0]).SendTapped(icon);
 
-            WaitUntil(() => ViewModel.Items.Count == 1 && ViewModel.Items[0].StatusIcon == "ic_done_black_24dp");
+            WaitUntil(() => PopupNavigation.PopupStack.LastOrDefault() is RateAppPage);
+            Assert.Equal("ic_done_black_24dp", ViewModel.Items.Single().StatusIcon);
         }
 
         [Fact]
