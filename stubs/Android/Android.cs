@@ -272,7 +272,7 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Views
 {
-    public class View : IDisposable
+    public class View
     {
         public View(Context context)
         {
@@ -293,8 +293,6 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
-        public void Dispose() => Dispose(true);
-
         protected virtual void Dispose(bool disposing)
         {
         }
@@ -307,8 +305,6 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context)
         {
         }
-
-        public int ChildCount => _children.Count;
 
         public void AddView(View child) => _children.Add(child);
 

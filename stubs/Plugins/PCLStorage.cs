@@ -16,8 +16,7 @@ namespace PCLStorage
     public enum ExistenceCheckResult
     {
         NotFound,
-        FileExists,
-        FolderExists
+        FileExists
     }
 
     public enum FileAccess
@@ -97,9 +96,7 @@ namespace PCLStorage
 
         public Task<ExistenceCheckResult> CheckExistsAsync(string name)
         {
-            var path = System.IO.Path.Combine(_path, name);
-            return Task.FromResult(File.Exists(path) ? ExistenceCheckResult.FileExists
-                : Directory.Exists(path) ? ExistenceCheckResult.FolderExists : ExistenceCheckResult.NotFound);
+            return Task.FromResult(File.Exists(System.IO.Path.Combine(_path, name)) ? ExistenceCheckResult.FileExists : ExistenceCheckResult.NotFound);
         }
     }
 
