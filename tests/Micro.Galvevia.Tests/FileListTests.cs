@@ -8,6 +8,8 @@ using Micro.Galvevia.Models;
 using Micro.Galvevia.Pages;
 using Micro.Galvevia.Renderers.ListView;
 using Micro.Galvevia.Renderers.TableView;
+using Plugin.InAppBilling;
+using Plugin.InAppBilling.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -169,7 +171,7 @@ namespace Micro.Galvevia.Tests
         [Fact]
         public void AfterAConversionTheRatePromptShowsWhenItIsDue()
         {
-            Settings.IsUnlimited = true;
+            CrossInAppBilling.Current.Purchases.Add(new InAppBillingPurchase { ProductId = "com.micro.galvevia.unlimited" });
             Constants.ServiceUrl.ApiBaseUrl = Converter.Url;
             Start();
 

@@ -88,7 +88,7 @@ namespace Micro.Galvevia.Tests
         [Fact]
         public void AnUnlimitedUserGoesStraightToThePicker()
         {
-            Settings.IsUnlimited = true;
+            CrossInAppBilling.Current.Purchases.Add(new InAppBillingPurchase { ProductId = Unlimited });
             Settings.LastConverted = DateTime.UtcNow;
             Start();
 
