@@ -213,12 +213,13 @@ namespace Xamarin.Forms.Platform.Android
         public void Tap(string text)
         {
             var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? ((NavigationPage)_application.MainPage).CurrentPage;
+            var elements = page.Descendants().ToList();
             var item = page.ToolbarItems.FirstOrDefault(i => i.Text == text);
-            var button = page.Descendants().OfType<Button>().FirstOrDefault(b => b.Text == text);
-            var radioButton = page.Descendants().OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
-            var row = page.Descendants().OfType<ListView>()
+            var button = elements.OfType<Button>().FirstOrDefault(b => b.Text == text);
+            var radioButton = elements.OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
+            var row = elements.OfType<ListView>()
                 .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (cell, tap: (Action)(() => list.NotifyRowTapped(index, cell)))))
-                .Concat(page.Descendants().OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section).Select(cell => (cell, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))))
+                .Concat(elements.OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section).Select(cell => (cell, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))))
                 .FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
             if (item != null)
             {
