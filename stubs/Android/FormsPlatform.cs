@@ -2,8 +2,10 @@
 // Android): Forms.Init makes Xamarin.Forms run on this machine, renderers are made for the elements
 // whose types have an exported renderer and run their OnElementChanged, and the device's screen is
 // played through standard input and output: alerts are printed and answered from standard input,
-// and Tap and OnBackPressed stand for the user's touch.
+// popups and pushed pages print their texts, and Tap, Hold, TapIcon, Type, TapOutside and
+// OnBackPressed stand for the user's touch.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -16,6 +18,7 @@ using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Widget;
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -190,7 +193,10 @@ namespace Xamarin.Forms.Platform.Android
     {
         private Application _application;
 
-        /// <summary>Shows the application's main page: its elements get their renderers, and it appears.</summary>
+        /// <summary>
+        /// Shows the application's main page: its elements get their renderers, and it appears. Each
+        /// popup or pushed page that appears prints its texts.
+        /// </summary>
         protected void LoadApplication(Application application)
         {
             _application = application;
@@ -201,10 +207,38 @@ namespace Xamarin.Forms.Platform.Android
             }
             page.DescendantAdded += (sender, e) => Platform.CreateRenderer(e.Element);
             ((NavigationPage)page).Pushed += (sender, e) => e.Page.SendAppearing();
+            application.PageAppearing += (sender, shown) =>
+            {
+                if (shown is PopupPage || shown.Parent is NavigationPage navigationPage && shown != navigationPage.RootPage)
+                {
+                    Console.WriteLine($"{(shown is PopupPage ? "popup" : "page")}: {shown.GetType().Name}: {string.Join(" | ", Texts(shown))}");
+                }
+            };
             page.SendAppearing();
         }
 
         public override void OnBackPressed() => _application.MainPage.SendBackButtonPressed();
+
+        /// <summary>The top popup, else the current page.</summary>
+        private Page Screen => (Page)PopupNavigation.PopupStack.LastOrDefault() ?? ((NavigationPage)_application.MainPage).CurrentPage;
+
+        /// <summary>The texts of the element's labels, buttons and radio buttons, and of its list and table rows in their place.</summary>
+        private static IEnumerable<string> Texts(Element element) =>
+            element.Descendants()
+                .SelectMany(e => e is ListView || e is TableView ? Rows(new[] { e }).Select(row => row.cell).OfType<ViewCell>().SelectMany(cell => cell.View.Descendants()) : new[] { e })
+                .Select(e => (e as Label)?.FormattedText?.ToString() ?? (e as Label)?.Text ?? (e as Button)?.Text ?? (e as RadioButton)?.Content as string)
+                .Where(t => t != null);
+
+        /// <summary>The rows of these lists and tables, each with its list and the tap on it.</summary>
+        private static IEnumerable<(Cell cell, ListView list, int index, Action tap)> Rows(IEnumerable<Element> elements) =>
+            elements.OfType<ListView>()
+                .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (cell, list, index, tap: (Action)(() => list.NotifyRowTapped(index, cell)))))
+                .Concat(elements.OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section)
+                    .Select(cell => (cell, (ListView)null, 0, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))));
+
+        /// <summary>The row on the screen that has a label with that text.</summary>
+        private (Cell cell, ListView list, int index, Action tap) Row(string text) =>
+            Rows(Screen.Descendants()).FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
 
         /// <summary>
         /// The user's tap on the toolbar item, button, radio button or list or table row (by one of its
@@ -212,15 +246,12 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public void Tap(string text)
         {
-            var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? ((NavigationPage)_application.MainPage).CurrentPage;
+            var page = Screen;
             var elements = page.Descendants().ToList();
             var item = page.ToolbarItems.FirstOrDefault(i => i.Text == text);
             var button = elements.OfType<Button>().FirstOrDefault(b => b.Text == text);
             var radioButton = elements.OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
-            var row = elements.OfType<ListView>()
-                .SelectMany(list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Select((cell, index) => (cell, tap: (Action)(() => list.NotifyRowTapped(index, cell)))))
-                .Concat(elements.OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section).Select(cell => (cell, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))))
-                .FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
+            var row = Row(text);
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
@@ -240,6 +271,57 @@ namespace Xamarin.Forms.Platform.Android
             else
             {
                 Console.WriteLine($"nothing to tap: {text}");
+            }
+        }
+
+        /// <summary>The user's long press on the list row (by one of its labels), raised by the Android list.</summary>
+        public void Hold(string text)
+        {
+            var row = Row(text);
+            if (row.list != null && Platform.GetRenderer(row.list) is ListViewRenderer renderer)
+            {
+                renderer.Control.LongPressItem(row.index);
+            }
+            else
+            {
+                Console.WriteLine($"nothing to hold: {text}");
+            }
+        }
+
+        /// <summary>The user's tap on the view with a tap gesture in the row (by one of its labels); a disabled view takes none.</summary>
+        public void TapIcon(string text)
+        {
+            var view = (Row(text).cell as ViewCell)?.View.Descendants().OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            if (view?.IsEnabled == true)
+            {
+                view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+            }
+            else
+            {
+                Console.WriteLine($"nothing to tap: {text}");
+            }
+        }
+
+        /// <summary>The user's typing into the entry on the screen: its text becomes that text.</summary>
+        public void Type(string text)
+        {
+            var entry = Screen.Descendants().OfType<Entry>().FirstOrDefault();
+            if (entry != null)
+            {
+                entry.Text = text;
+            }
+            else
+            {
+                Console.WriteLine("nothing to type into");
+            }
+        }
+
+        /// <summary>The user's tap outside the top popup: it closes unless its CloseWhenBackgroundIsClicked is false.</summary>
+        public void TapOutside()
+        {
+            if (PopupNavigation.PopupStack.LastOrDefault()?.CloseWhenBackgroundIsClicked == true)
+            {
+                PopupNavigation.PopAsync();
             }
         }
     }

@@ -1,9 +1,10 @@
 // Stand-in for Android starting the app. Its argument, if given, is the converter service's base
 // URL (e.g. http://127.0.0.1:5080). It creates MainActivity and runs its OnCreate, then prints
 // the main page's rows (name and status) once it has loaded and whenever they change. Each line
-// typed afterwards is the user's touch: the text of a toolbar item or button taps it ("+" is the
-// floating button), "back" presses Back. The file picker and alerts take their answers from the
-// same input.
+// typed afterwards is the user's touch: the text of a toolbar item, button or row taps it ("+" is
+// the floating button), "hold NAME" long-presses a row, "icon NAME" taps a row's status icon,
+// "type TEXT" types into the entry, "outside" taps outside the popup, "back" presses Back. The
+// file picker and alerts take their answers from the same input.
 using System;
 using System.Threading;
 using Micro.Galvevia;
@@ -43,6 +44,22 @@ while (!activity.IsFinishing && (line = Console.ReadLine()) != null)
     if (line == "back")
     {
         activity.OnBackPressed();
+    }
+    else if (line == "outside")
+    {
+        activity.TapOutside();
+    }
+    else if (line.StartsWith("hold "))
+    {
+        activity.Hold(line.Substring(5));
+    }
+    else if (line.StartsWith("icon "))
+    {
+        activity.TapIcon(line.Substring(5));
+    }
+    else if (line.StartsWith("type "))
+    {
+        activity.Type(line.Substring(5));
     }
     else
     {

@@ -1,9 +1,7 @@
 // Stand-in for the Rg.Plugins.Popup package (not served by any registry here): only the members
-// the app calls. A popup is a page pushed over the current one; its texts are printed, and its
-// animation is not played.
-using System;
+// the app calls. A popup is a page of the application pushed over the current one; its animation
+// is not played.
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
@@ -59,8 +57,7 @@ namespace Rg.Plugins.Popup.Services
             {
                 Stack.Add(page);
             }
-            var texts = page.Descendants().Select(e => (e as Label)?.FormattedText?.ToString() ?? (e as Label)?.Text ?? (e as Button)?.Text ?? (e as RadioButton)?.Content as string).Where(t => t != null);
-            Console.WriteLine($"popup: {page.GetType().Name}: {string.Join(" | ", texts)}");
+            page.Parent = Application.Current;
             page.IsPlatformEnabled = true;
             page.SendAppearing();
             return Task.CompletedTask;

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Micro.Galvevia.Helpers;
 using Micro.Galvevia.Interfaces;
 using Micro.Galvevia.Pages;
-using Micro.Galvevia.Renderers.ListView;
-using Micro.Galvevia.Renderers.Views;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -61,10 +59,7 @@ namespace Micro.Galvevia.Tests
             Assert.Equal("Upload failed", ViewModel.Items[0].ProgressStatus);
 
             Converter.Start(url);
-            var listView = MainPage.Descendants().OfType<ListViewEx>().Single();
-            var icon = ((StackLayout)((ViewCell)((ITemplatedItemsView<Cell>)listView).TemplatedItems[0]).View).Children.OfType<IconView>().Single();
-            Assert.True(icon.IsEnabled);
-            ((TapGestureRecognizer)icon.GestureRecognizers[0]).SendTapped(icon);
+            Activity.TapIcon("draft");
 
             WaitUntil(() => PopupNavigation.PopupStack.LastOrDefault() is RateAppPage);
             Assert.Equal("ic_done_black_24dp", ViewModel.Items.Single().StatusIcon);

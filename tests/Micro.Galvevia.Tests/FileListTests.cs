@@ -6,13 +6,10 @@ using System.Threading;
 using Micro.Galvevia.Helpers;
 using Micro.Galvevia.Models;
 using Micro.Galvevia.Pages;
-using Micro.Galvevia.Renderers.ListView;
-using Micro.Galvevia.Renderers.TableView;
 using Plugin.InAppBilling;
 using Plugin.InAppBilling.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Micro.Galvevia.Tests
@@ -37,13 +34,13 @@ namespace Micro.Galvevia.Tests
             File.Delete(StoreFile("gone.pdf", FileStatus.Done).OutputFilePath);
             Start();
 
-            LongPress(0);
-            Assert.Equal(new[] { "Open", "Open As", "Share", "Details", "Rename", "Delete" }, Options());
+            LongPress("report");
+            Assert.Contains("popup: FileOptionPage: Open | Open As | Share | Details | Rename | Delete\n", Output);
             Assert.Equal("report.pdf", TopPopup<FileOptionPage>().FileItem.Id);
             PopupNavigation.PopAsync();
 
-            LongPress(1);
-            Assert.Equal(new[] { "Remove from list" }, Options());
+            LongPress("gone");
+            Assert.Contains("popup: FileOptionPage: Remove from list\n", Output);
         }
 
         [Fact]
@@ -54,7 +51,7 @@ namespace Micro.Galvevia.Tests
 
             foreach (var option in new[] { "Open", "Open As", "Share" })
             {
-                LongPress(0);
+                LongPress("report");
                 Activity.Tap(option);
                 Assert.Empty(PopupNavigation.PopupStack);
             }
@@ -73,7 +70,7 @@ namespace Micro.Galvevia.Tests
             var path = StoreFile("report.pdf", FileStatus.Done).OutputFilePath;
             Start();
 
-            LongPress(0);
+            LongPress("report");
             Activity.Tap("Details");
 
             Assert.IsType<FileDetailPage>(PopupNavigation.PopupStack.Single());
@@ -107,9 +104,9 @@ namespace Micro.Galvevia.Tests
             StoreFile("kept.pdf", FileStatus.Done);
             Start();
 
-            LongPress(0);
+            LongPress("report");
             Activity.Tap("Delete");
-            LongPress(0);
+            LongPress("gone");
             Assert.Equal(2, ViewModel.Items.Count);
             Assert.False(File.Exists(report));
 
@@ -225,9 +222,9 @@ namespace Micro.Galvevia.Tests
 
         private void Rename(string name)
         {
-            LongPress(0);
+            LongPress("report");
             Activity.Tap("Rename");
-            TopPopup<RenamePage>().Descendants().OfType<Entry>().Single().Text = name;
+            Activity.Type(name);
             Activity.Tap("OK");
         }
 
@@ -239,18 +236,13 @@ namespace Micro.Galvevia.Tests
             WaitUntil(() => PopupNavigation.PopupStack.Count == 0 && !ViewModel.IsBusy);
         }
 
-        private void LongPress(int row)
+        private void LongPress(string row)
         {
             WaitUntil(() => PopupNavigation.PopupStack.Count == 0 && !ViewModel.IsBusy);
-            var listView = MainPage.Descendants().OfType<ListViewEx>().Single();
-            ((ListViewRenderer)Platform.GetRenderer(listView)).Control.LongPressItem(row);
+            Activity.Hold(row);
             WaitUntil(() => PopupNavigation.PopupStack.LastOrDefault() is FileOptionPage);
         }
 
         private static T TopPopup<T>() => (T)(object)PopupNavigation.PopupStack.Last();
-
-        private static string[] Options() =>
-            TopPopup<FileOptionPage>().Descendants().OfType<TableViewEx>().Single().Root[0]
-                .Select(cell => ((Label)((StackLayout)((ViewCell)cell).View).Children[1]).Text).ToArray();
     }
 }
