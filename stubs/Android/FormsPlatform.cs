@@ -60,7 +60,8 @@ namespace Xamarin.Forms
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(Forms), Page.AlertSignalName, (page, alert) =>
             {
                 Console.WriteLine($"alert: {alert.Title}: {alert.Message} [{string.Join("/", new[] { alert.Accept, alert.Cancel }.Where(b => b != null))}]");
-                alert.SetResult(alert.Accept != null && Console.ReadLine() == alert.Accept);
+                var answer = Console.ReadLine();
+                alert.SetResult(alert.Accept != null && answer == alert.Accept);
             });
         }
 
