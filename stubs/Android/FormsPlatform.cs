@@ -237,9 +237,9 @@ namespace Xamarin.Forms.Platform.Android
                 .Concat(elements.OfType<TableView>().SelectMany(table => table.Root.SelectMany(section => section)
                     .Select(cell => (cell, (ListView)null, 0, tap: (Action)(() => ((ITableViewController)table).Model.RowSelected(cell))))));
 
-        /// <summary>The row on the screen that has a label with that text.</summary>
-        private (Cell cell, ListView list, int index, Action tap) Row(string text) =>
-            Rows(Screen.Descendants()).FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
+        /// <summary>The row among these elements' lists and tables that has a label with that text.</summary>
+        private static (Cell cell, ListView list, int index, Action tap) Row(IEnumerable<Element> elements, string text) =>
+            Rows(elements).FirstOrDefault(r => r.cell is ViewCell viewCell && viewCell.View.Descendants().OfType<Label>().Any(label => label.Text == text));
 
         /// <summary>
         /// The user's tap on the toolbar item, button, radio button or list or table row (by one of its
@@ -252,7 +252,7 @@ namespace Xamarin.Forms.Platform.Android
             var item = page.ToolbarItems.FirstOrDefault(i => i.Text == text);
             var button = elements.OfType<Button>().FirstOrDefault(b => b.Text == text);
             var radioButton = elements.OfType<RadioButton>().FirstOrDefault(b => (string)b.Content == text);
-            var row = Row(text);
+            var row = Row(elements, text);
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
@@ -278,7 +278,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The user's long press on the list row (by one of its labels), raised by the Android list.</summary>
         public void Hold(string text)
         {
-            var row = Row(text);
+            var row = Row(Screen.Descendants(), text);
             if (row.list != null && Platform.GetRenderer(row.list) is ListViewRenderer renderer)
             {
                 renderer.Control.LongPressItem(row.index);
@@ -292,7 +292,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The user's tap on the view with a tap gesture in the row (by one of its labels); a disabled view takes none.</summary>
         public void TapIcon(string text)
         {
-            var view = (Row(text).cell as ViewCell)?.View.Descendants().OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            var view = (Row(Screen.Descendants(), text).cell as ViewCell)?.View.Descendants().OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             if (view?.IsEnabled == true)
             {
                 view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
