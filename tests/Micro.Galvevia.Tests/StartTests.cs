@@ -1,8 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Micro.Galvevia.Helpers;
 using Micro.Galvevia.Models;
 using Micro.Galvevia.Renderers.Admob;
+using Nito.AsyncEx;
 using Xamarin.Forms;
 using Xunit;
 
@@ -23,6 +26,19 @@ namespace Micro.Galvevia.Tests
             var banner = ((StackLayout)MainPage.Content).Children.OfType<AdMobView>().Single();
             Assert.Equal((360.0, 50.0), (banner.WidthRequest, banner.HeightRequest));
             Assert.Contains("ad: interstitial YOUR_ADMOB_INTERSTITIAL_ID loaded", Output);
+        }
+
+        [Fact]
+        public void TheBoundListChangesOnTheThreadThatLoadsIt()
+        {
+            StoreFile("report.pdf", FileStatus.Done);
+            Start();
+            var threads = new List<int>();
+            ViewModel.Items.CollectionChanged += (sender, e) => threads.Add(Environment.CurrentManagedThreadId);
+
+            AsyncContext.Run(ViewModel.ExecuteLoadFileItemCommand);
+
+            Assert.Equal(new[] { Environment.CurrentManagedThreadId }, threads);
         }
 
         [Fact]

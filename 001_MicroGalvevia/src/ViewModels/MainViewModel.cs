@@ -39,29 +39,35 @@ namespace Micro.Galvevia.ViewModels
         {
             IsBusy = true;
 
-            await Task.Run(() =>
+            try
             {
-                // A null or "null" JSON value yields a null list, and the Select below would then
-                // throw.
-                var fileList = JsonConvert.DeserializeObject<List<FileItem>>(Settings.FileList);
-
-                Items.ReplaceRange(fileList.Select(p => new FileItemModel
+                // The rows are built on a worker thread; the bound list changes on the caller's thread.
+                var items = await Task.Run(() =>
                 {
-                    Id = p.Id,
-                    FileName = Path.GetFileNameWithoutExtension(p.OutputFileName ?? p.FileName),
-                    FilePath = p.OutputFilePath,
-                    Icon = p.GetOutputIcon(),
-                    ProgressStatus = p.GetProgressStatus(),
-                    ProgressStatusColor = p.GetProgressStatusColor(),
-                    StatusIcon = p.GetStatusIcon(),
-                    StatusColor = p.GetStatusColor(),
-                    RetryEnabled = p.GetRetryEnabled()
-                }));
-            });
+                    // A null or "null" JSON value yields a null list, and the Select below would then
+                    // throw.
+                    var fileList = JsonConvert.DeserializeObject<List<FileItem>>(Settings.FileList);
 
-            // An exception in the task skips this reset, leaving IsBusy true and the command
-            // disabled.
-            IsBusy = false;
+                    return fileList.Select(p => new FileItemModel
+                    {
+                        Id = p.Id,
+                        FileName = Path.GetFileNameWithoutExtension(p.OutputFileName ?? p.FileName),
+                        FilePath = p.OutputFilePath,
+                        Icon = p.GetOutputIcon(),
+                        ProgressStatus = p.GetProgressStatus(),
+                        ProgressStatusColor = p.GetProgressStatusColor(),
+                        StatusIcon = p.GetStatusIcon(),
+                        StatusColor = p.GetStatusColor(),
+                        RetryEnabled = p.GetRetryEnabled()
+                    }).ToList();
+                });
+
+                Items.ReplaceRange(items);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         public MainViewModel()
