@@ -27,7 +27,7 @@ namespace Micro.Galvevia.Helpers
         public const string Mhtml = ".mhtml";
         public const string Rar = ".rar";
         public const string Zip = ".zip";
-        public const string Sevenzip = ".7zip";
+        public const string Sevenzip = ".7z";
         public const string Msg = ".msg";
         public const string Eml = ".eml";
         public const string PDF = ".pdf";
