@@ -147,8 +147,9 @@ namespace Micro.Galvevia.Pages
                     await ViewModel.ExecuteLoadFileItemCommand();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
@@ -195,8 +196,9 @@ namespace Micro.Galvevia.Pages
 
                 await PerformAddButton();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
@@ -212,8 +214,9 @@ namespace Micro.Galvevia.Pages
 
                 DependencyService.Get<IFileService>().OpenFile(selectedFileItem?.FilePath, true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
