@@ -62,6 +62,18 @@ namespace Micro.Galvevia.Tests
         }
 
         [Fact]
+        public void IconViewShowsNothingUntilItHasADrawableOfThatName()
+        {
+            var icon = new IconView();
+            var renderer = new IconViewRenderer();
+            renderer.SetElement(icon);
+            Assert.Null(renderer.Control.Drawable);
+
+            icon.Source = "pdf";
+            Assert.NotNull(renderer.Control.Drawable);
+        }
+
+        [Fact]
         public void CircularProgressForwardsEachProperty()
         {
             var progress = new CircularProgress { Max = 50, Progress = 5 };

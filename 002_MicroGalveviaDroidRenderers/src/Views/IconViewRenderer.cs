@@ -72,14 +72,18 @@ namespace Micro.Galvevia.Droid.Renderers.Views
 
             // Get Android drawable resource for IOS image string using ResourceManager helper class from Forms frame work
             // Important: Do not try to use Android project Resource class to find the id. For one this is not cross platform compatible, and also that class is internal only so the call will fail only at runtime
-            Drawable drawable = ResourceManager.GetDrawable(Resources, Element.Source).Mutate();
-            // Mutate above gives this drawable its own state, so the filter and alpha apply only
-            // to this view. The filter multiplies by the color and then adds it, clamped. A red
-            // foreground (255,0,0) turns every visible pixel pure red.
-            drawable.SetColorFilter(new LightingColorFilter(Element.Foreground.ToAndroid(), Element.Foreground.ToAndroid()));
-            // LightingColorFilter leaves alpha alone, so the foreground's alpha (0-255) is applied
-            // separately.
-            drawable.Alpha = Element.Foreground.ToAndroid().A;
+            // With no Source, or no drawable of that name, the view shows nothing.
+            Drawable drawable = ResourceManager.GetDrawable(Resources, Element.Source)?.Mutate();
+            if (drawable != null)
+            {
+                // Mutate above gives this drawable its own state, so the filter and alpha apply only
+                // to this view. The filter multiplies by the color and then adds it, clamped. A red
+                // foreground (255,0,0) turns every visible pixel pure red.
+                drawable.SetColorFilter(new LightingColorFilter(Element.Foreground.ToAndroid(), Element.Foreground.ToAndroid()));
+                // LightingColorFilter leaves alpha alone, so the foreground's alpha (0-255) is applied
+                // separately.
+                drawable.Alpha = Element.Foreground.ToAndroid().A;
+            }
 
             // Assign the resource to the Droid native ImageView control to do the rendering behind the scenes
             Control.SetImageDrawable(drawable);
