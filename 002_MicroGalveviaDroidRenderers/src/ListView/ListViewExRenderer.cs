@@ -9,11 +9,16 @@ namespace Micro.Galvevia.Droid.Renderers.ListView
 {
     public class ListViewExRenderer : ListViewRenderer
     {
+        private System.EventHandler<AdapterView.ItemLongClickEventArgs> _itemLongClick;
+
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.ListView> e)
         {
             try
             {
                 base.OnElementChanged(e);
+
+                // A reused renderer drops the handler of its previous element.
+                Control.ItemLongClick -= _itemLongClick;
 
                 var x = e.NewElement as ListViewEx;
                 // Plain ListView elements keep the default scrollbars and get no long-press
@@ -24,7 +29,7 @@ namespace Micro.Galvevia.Droid.Renderers.ListView
                 Control.HorizontalScrollBarEnabled = ((ListViewEx)e.NewElement).HorizontalScrollBarEnabled;
                 // A long press checks the row, then passes the value of the row item's "Instance"
                 // property to OnLongClicked.
-                Control.ItemLongClick += (s, args) =>
+                Control.ItemLongClick += _itemLongClick = (s, args) =>
                 {
                     Control.SetItemChecked(args.Position, true);
                     var item = Control.GetItemAtPosition(args.Position);
