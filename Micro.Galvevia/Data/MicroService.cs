@@ -1,7 +1,6 @@
 namespace Micro.Galvevia.Data
 {
     using System;
-    using System.Diagnostics;
     using System.Net.Http;
     using System.Threading.Tasks;
     using Newtonsoft.Json;
@@ -43,20 +42,14 @@ namespace Micro.Galvevia.Data
         /// </summary>
         private async Task<T> GetApiResult<T>(Uri uri)
         {
-            Stopwatch sw = Stopwatch.StartNew();
             T item = default(T);
             try
             {
                 var res = await this._client.GetAsync(uri).ConfigureAwait(false);
                 if (res.IsSuccessStatusCode)
                 {
-                    long mlsec = sw.ElapsedMilliseconds;
-                    sw.Restart();
                     var content = await res.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    mlsec = sw.ElapsedMilliseconds;
-                    sw.Restart();
                     item = JsonConvert.DeserializeObject<T>(content);
-                    mlsec = sw.ElapsedMilliseconds;
                 }
             }
             catch (Exception)
