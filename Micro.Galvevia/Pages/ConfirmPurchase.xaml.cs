@@ -111,7 +111,7 @@ namespace Micro.Galvevia.Pages
         async Task StartConvertFile()
         {
             // The message is sent before the popup closes, so subscribers can start converting.
-            MessagingService.Current.SendMessage("Purchased");
+            MessagingService.Current.SendMessage(Constants.MessageKeys.Purchased);
             await PopupNavigation.PopAsync();
         }
     }

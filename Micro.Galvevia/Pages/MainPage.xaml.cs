@@ -33,17 +33,17 @@ namespace Micro.Galvevia.Pages
 
             fab.Clicked += AddButtonClicked;
 
-            MessagingService.Current.Unsubscribe("Purchased");
+            MessagingService.Current.Unsubscribe(Constants.MessageKeys.Purchased);
 
-            MessagingService.Current.Subscribe("Purchased", async (service) =>
+            MessagingService.Current.Subscribe(Constants.MessageKeys.Purchased, async (service) =>
             {
                 await PerformAddButton();
             });
 
 
-            MessagingService.Current.Unsubscribe("ConversionSelected");
+            MessagingService.Current.Unsubscribe(Constants.MessageKeys.ConversionSelected);
 
-            MessagingService.Current.Subscribe<FileItem>("ConversionSelected", async (service, item) =>
+            MessagingService.Current.Subscribe<FileItem>(Constants.MessageKeys.ConversionSelected, async (service, item) =>
             {
                 await ConversionTypeSelected(item);
             });
@@ -290,7 +290,7 @@ namespace Micro.Galvevia.Pages
                 FileStatus = FileStatus.Init
             };
 
-            MessagingService.Current.SendMessage("ConversionSelected", selectedFileItem);
+            MessagingService.Current.SendMessage(Constants.MessageKeys.ConversionSelected, selectedFileItem);
         }
 
         private bool CanPerformConvert()
