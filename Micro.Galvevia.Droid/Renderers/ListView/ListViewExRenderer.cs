@@ -20,20 +20,20 @@ namespace Micro.Galvevia.Droid.Renderers.ListView
                 // A reused renderer drops the handler of its previous element.
                 Control.ItemLongClick -= _itemLongClick;
 
-                var x = e.NewElement as ListViewEx;
+                var listView = e.NewElement as ListViewEx;
                 // Plain ListView elements keep the default scrollbars and get no long-press
                 // handler.
-                if (x == null) return;
+                if (listView == null) return;
 
-                Control.VerticalScrollBarEnabled = ((ListViewEx)e.NewElement).VerticalScrollBarEnabled;
-                Control.HorizontalScrollBarEnabled = ((ListViewEx)e.NewElement).HorizontalScrollBarEnabled;
+                Control.VerticalScrollBarEnabled = listView.VerticalScrollBarEnabled;
+                Control.HorizontalScrollBarEnabled = listView.HorizontalScrollBarEnabled;
                 // A long press checks the row, then passes the value of the row item's "Instance"
                 // property to OnLongClicked.
                 Control.ItemLongClick += _itemLongClick = (s, args) =>
                 {
                     Control.SetItemChecked(args.Position, true);
                     var item = Control.GetItemAtPosition(args.Position);
-                    x.OnLongClicked(item.GetType().GetProperty("Instance").GetValue(item));
+                    listView.OnLongClicked(item.GetType().GetProperty("Instance").GetValue(item));
                 };
             }
             catch (System.Exception ex)
