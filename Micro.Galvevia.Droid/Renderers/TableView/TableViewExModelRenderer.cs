@@ -35,15 +35,15 @@ namespace Micro.Galvevia.Droid.Renderers.TableView
                 // This assumes the base row layout: child 0 is a layout whose child 1 holds the
                 // TextView at index 0, and child 1 is the divider. If any cast fails, the catch
                 // returns null.
-                var viewGroupl1 = (LinearLayout)viewGroup;
-                var viewGroupl2 = (LinearLayout)viewGroupl1.GetChildAt(0);
-                viewGroupl2.SetBackgroundColor(_tableViewEx?.SectionBackgroundColor.ToAndroid() ?? Xamarin.Forms.Color.White.ToAndroid());
+                var rowLayout = (LinearLayout)viewGroup;
+                var contentLayout = (LinearLayout)rowLayout.GetChildAt(0);
+                contentLayout.SetBackgroundColor(_tableViewEx?.SectionBackgroundColor.ToAndroid() ?? Xamarin.Forms.Color.White.ToAndroid());
 
-                var textView = (TextView)((LinearLayout)((LinearLayout)viewGroupl1.GetChildAt(0)).GetChildAt(1)).GetChildAt(0);
+                var textView = (TextView)((LinearLayout)contentLayout.GetChildAt(1)).GetChildAt(0);
                 textView.SetTextColor(_tableViewEx?.SectionTextColor.ToAndroid() ?? Xamarin.Forms.Color.White.ToAndroid());
                 textView.SetTypeface(Typeface.Default, TypefaceStyle.Bold);
 
-                viewGroupl1.GetChildAt(1).SetBackgroundColor(_tableViewEx?.DividerColor.ToAndroid() ?? Xamarin.Forms.Color.White.ToAndroid());
+                rowLayout.GetChildAt(1).SetBackgroundColor(_tableViewEx?.DividerColor.ToAndroid() ?? Xamarin.Forms.Color.White.ToAndroid());
 
                 return viewGroup;
             }
