@@ -21,15 +21,15 @@ namespace Micro.Galvevia.Renderers.ListView
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            var message = item as ConversionModel;
+            var conversion = item as ConversionModel;
             // Items that are not ConversionModel get no template; any status other than Unlocked
             // gets the available view.
-            if (message == null)
+            if (conversion == null)
             {
                 return null;
             }
             // Select the DataTemplate and return
-            return message.Status == ConversionStatus.Unlocked ? purchasedView : availableView;
+            return conversion.Status == ConversionStatus.Unlocked ? purchasedView : availableView;
         }
     }
 }
